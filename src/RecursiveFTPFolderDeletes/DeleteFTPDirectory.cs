@@ -109,6 +109,7 @@ namespace RecursiveFTPFolderDeletes
 				if (!listingURI.StartsWith("ftp://", StringComparison.OrdinalIgnoreCase))
 				{
 					listingURI = "ftp://" + listingURI;	
+					dirs[index] = listingURI;
 				}
 				//get a listing of the files in this directory
 				string[] ftpFileListing = GetDirectoryList(listingURI);

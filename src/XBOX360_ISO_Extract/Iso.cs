@@ -21,7 +21,7 @@ namespace XBOX360_ISO_Extract {
 			// C:\Games\Halo\game.iso gives "Halo". A null name throws here.
 			if(to_name.Length == 0) {
 				string tmp      = System.IO.Path.GetDirectoryName(path);
-				this.to_name    = tmp.Substring(tmp.LastIndexOf("\\")+1);
+				this.to_name    = tmp.Substring(tmp.LastIndexOf(System.IO.Path.DirectorySeparatorChar)+1);
 			} else {
 				this.to_name    = to_name;
 			}
