@@ -30,7 +30,6 @@ namespace Tests
 			{
 				RedirectStandardError = true
 			});
-			process.ErrorDataReceived += (sender, e) => { };
 			process.BeginErrorReadLine();
 			for(int tries = 0; ; tries++)
 			{
