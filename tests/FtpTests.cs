@@ -10,7 +10,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// A real pyftpdlib server on a free loopback port, serving a temporary folder.
+	/// A real pyftpdlib server on a free loopback port, serving a temporary folder; a write limit
+	/// (bytes a second) makes it send listings and files slowly, as a distant server does.
 	/// </summary>
 	public sealed class FtpServer : IDisposable
 	{
@@ -18,7 +19,7 @@ namespace Tests
 		public readonly string Address;
 		private readonly Process process;
 
-		public FtpServer(string user = null, string password = null)
+		public FtpServer(string user = null, string password = null, int writeLimit = 0)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -26,7 +27,10 @@ namespace Tests
 			probe.Stop();
 			Address = "127.0.0.1:" + port;
 			string login = user == null ? "" : $" -u {user} -P {password}";
-			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"-m pyftpdlib -i 127.0.0.1 -p {port} -w -d {Root}{login}")
+			string module = writeLimit == 0 ? "-m pyftpdlib" : "-c \"import runpy; from pyftpdlib import handlers; "
+				+ $"handlers.ThrottledDTPHandler.write_limit = {writeLimit}; handlers.FTPHandler.dtp_handler = handlers.ThrottledDTPHandler; "
+				+ "runpy.run_module('pyftpdlib', run_name='__main__')\"";
+			process = Process.Start(new ProcessStartInfo("/usr/bin/python3", $"{module} -i 127.0.0.1 -p {port} -w -d {Root}{login}")
 			{
 				RedirectStandardError = true
 			});
@@ -55,11 +59,12 @@ namespace Tests
 	public class FtpTests
 	{
 		[Theory]
-		[InlineData("ftp://")]
-		[InlineData("")]
-		public void DeleteDirectoryHierarchyRemovesWholeTree(string scheme)
+		[InlineData("ftp://", 0)]
+		[InlineData("", 0)]
+		[InlineData("ftp://", 64)]
+		public void DeleteDirectoryHierarchyRemovesWholeTree(string scheme, int writeLimit)
 		{
-			using FtpServer server = new FtpServer();
+			using FtpServer server = new FtpServer(writeLimit: writeLimit);
 			string top = Path.Combine(server.Root, "top");
 			Directory.CreateDirectory(Path.Combine(top, "sub", "deeper"));
 			Directory.CreateDirectory(Path.Combine(top, "empty"));

@@ -56,7 +56,7 @@ namespace RecursiveFTPFolderDeletes
 			result.KeepAlive = false;
 			result.EnableSsl = false;
 			result.UsePassive = false;
-			result.ReadWriteTimeout = 100;
+			result.ReadWriteTimeout = 300000;
 			return result;
 		}
 		#endregion
@@ -186,10 +186,9 @@ namespace RecursiveFTPFolderDeletes
             FtpWebRequest ftpRequest = GetRequest(path.TrimEnd());
 	        ftpRequest.Method = WebRequestMethods.Ftp.ListDirectoryDetails;
             ftpRequest.Credentials = GetCredentials();
-            // If reading throws, the response is not closed, because no using block guards it.
-            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
-            Stream responseStream = response.GetResponseStream();
-            StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
+            using FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
+            using Stream responseStream = response.GetResponseStream();
+            using StreamReader reader = new StreamReader(responseStream, Encoding.UTF8);
             result = reader.ReadToEnd().Split('\n');
             response.Close();
             return result;
