@@ -39,7 +39,7 @@ namespace RecursiveFTPFolderDeletes
 		/// <returns>The credentials given to the constructor</returns>
 		public ICredentials GetCredentials()
 		{
-			return nc as ICredentials;
+			return nc;
 		}
 
 		/// <summary>
